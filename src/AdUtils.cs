@@ -1,0 +1,106 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using System;
+
+public class AdUtils : MonoBehaviour
+{
+    private static long lastSavedTimeInPrefs = 0;
+
+    public static WinLoseManager winLoseManager = null;
+
+    public static void initalizeAds()
+    {
+        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID", false);
+    }
+
+    public static bool isAdsReady()
+    {
+        return Advertisement.IsReady(null);
+    }
+
+    public static bool showAds()
+    {
+		// calculating time, 10000L since dotnet is time in ticks
+		long currentTimeInPrefs = DateTime.Now.Ticks/10000L;
+        // Ticks are 100 ns, so dividing by 10000 gives milliseconds; 180000 ms keeps interstitials
+        // at least 3 minutes apart.
+        if (lastSavedTimeInPrefs + 180000L <= currentTimeInPrefs)
+        {
+            if(!Advertisement.isInitialized)
+            {
+                initalizeAds();
+            }
+            if (Advertisement.IsReady())
+            {
+                    Advertisement.Show();
+
+                    lastSavedTimeInPrefs = currentTimeInPrefs;
+                    return true;
+            }
+        }
+
+        return false;
+    }
+
+    public static bool showAdsRewarded(WinLoseManager tmpwinloseManager)
+    {
+		// Kept static so the result callback, which runs after this method returns, can reach the
+		// manager for the bonus popup.
+		winLoseManager = tmpwinloseManager;
+        // calculating time, 10000L since dotnet is time in ticks
+        DateTime sysTicks = DateTime.Now;
+        long currentTimeInPrefs = sysTicks.Ticks / 10000L;
+        // 60000 ms is a one-minute gap, but a ready rewarded zone passes this check regardless of
+        // time.
+        if (lastSavedTimeInPrefs + 60000L <= currentTimeInPrefs || Advertisement.IsReady("rewardedVideoZone"))
+        {
+            if (!Advertisement.isInitialized)
+            {
+                initalizeAds();
+            }
+            if (Advertisement.IsReady("rewardedVideoZone"))
+            {
+                Advertisement.Show("rewardedVideoZone", new ShowOptions
+                {
+                    pause = true,
+                    resultCallback = result =>
+                    {
+                        switch (result)
+                        {
+
+                            case ShowResult.Finished:
+                                onVideoPlayed(true);
+                                //Give 1 wheel
+                                break;
+                            case ShowResult.Skipped:
+                                onVideoPlayed(false);
+                                // Do not give 1 wheel
+                                break;
+                            case ShowResult.Failed:
+                                onVideoPlayed(false);
+                                break;
+                        }
+                    }
+
+                });
+                // Shares the timestamp with showAds, so a rewarded video also restarts the
+                // interstitial cooldown.
+                lastSavedTimeInPrefs = currentTimeInPrefs;
+                return true;
+            }
+        }
+
+        return false;
+    }
+
+    public static void onVideoPlayed(bool played)
+    {
+        // Only a finished video grants the wheel; skips and failures arrive here as false and give
+        // nothing.
+        if (played == true)
+        {
+            IAPUtils.Instance.give1WheelBonus();
+            winLoseManager.CreateBonusWonPopup();
+        }
+    }
+}
