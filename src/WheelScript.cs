@@ -272,7 +272,7 @@ public class WheelScript : MonoBehaviour {
 		if (speedChangeReq) {
 			// Speed is recomputed only on a new segment, a slow-down start or a slow-down end;
 			// with the bonus, a stepRotation of 90 becomes 45.
-			wheelCurrentDirection = currentInLevelWheel.inLevelRotation [currentRotationIndex].direction.Equals(RotDirection.ANTICLOCKWISE)?-1:1;
+			wheelCurrentDirection = currentInLevelWheel.inLevelRotation [currentRotationIndex].direction.Equals(RotationDirection.LEFT)?-1:1;
 			wheelCurrentSpeed = currentInLevelWheel.inLevelRotation [currentRotationIndex].stepRotation;
 			if(wheelSlowEndTime != 0 && wheelSlowEndTime >= Time.time){
 				wheelCurrentSpeed = wheelCurrentSpeed/2;
