@@ -152,6 +152,7 @@ public static class Program
 			Vector3 position = Scenes.wheel.transform.position;
 			parts.Add("left=" + stack.Count);
 			parts.Add("onWheel=" + onWheel);
+			parts.Add("balls=" + GameObject.FindGameObjectsWithTag("ball").Length);
 			parts.Add("angle=" + angle.ToString("0.0"));
 			parts.Add("pos=" + position.x.ToString("0.00") + "," + position.y.ToString("0.00"));
 			parts.Add("scale=" + Scenes.wheel.transform.localScale.x.ToString("0.00"));
