@@ -34,8 +34,8 @@ public class Step
 /// <summary>Runs the README's start command, the host program, with a prefs file and commands.</summary>
 public static class HostSession
 {
-	// a new prefs file, holding the save text and ints given
-	public static string Prefs(string save = null, params (string, int)[] ints)
+	// a new prefs file, holding the save text and the values given (ints or strings)
+	public static string Prefs(string save = null, params (string, object)[] values)
 	{
 		string path = Path.Combine(Path.GetTempPath(), "wheel-" + Guid.NewGuid() + ".json");
 		PlayerPrefs.UseFile(path);
@@ -43,9 +43,16 @@ public static class HostSession
 		{
 			PlayerPrefs.SetString(GlobalConstants.GAME_PREF_NAME, save);
 		}
-		foreach ((string key, int value) in ints)
+		foreach ((string key, object value) in values)
 		{
-			PlayerPrefs.SetInt(key, value);
+			if (value is int number)
+			{
+				PlayerPrefs.SetInt(key, number);
+			}
+			else
+			{
+				PlayerPrefs.SetString(key, (string)value);
+			}
 		}
 		PlayerPrefs.Save();
 		return path;
