@@ -14,7 +14,6 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.UseFile(args.Length > 0 ? args[0] : "playerprefs.json");
 		Engine.sceneBuilder = Scenes.Build;
@@ -28,7 +27,7 @@ public static class Program
 			{
 				Execute(line.Trim());
 			}
-			catch (ArgumentException error)
+			catch (Exception error) when (error is ArgumentException || error is FormatException)
 			{
 				Console.WriteLine("error: " + error.Message);
 			}

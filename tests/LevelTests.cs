@@ -13,7 +13,8 @@ public class LevelTests
 			commands.Add("tap");
 			commands.Add("wait 0.6");
 		}
-		commands.Add("wait 2");
+		commands.Add("wait 0.6");
+		commands.Add("wait 1.4");
 		List<Step> steps = HostSession.Run(HostSession.Prefs(), commands.ToArray());
 
 		Step level = steps[1];
@@ -29,8 +30,9 @@ public class LevelTests
 		}
 		// a stuck ball turns with the wheel: the wheel keeps turning, no ball hit another
 		Assert.True(steps[13].Number("angle") > steps[12].Number("angle"));
-		Step won = steps[14];
 		Assert.Contains("sound played gameWinSound", steps[13].requests);
+		Assert.InRange(steps[14].Number("scale"), 0.1f, 0.9f);
+		Step won = steps[15];
 		Assert.Equal("Whell2DWin", won["scene"]);
 		Assert.Equal("2", won["level"]);
 		Assert.Equal("2", won["max"]);

@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class Engine
 	{
-		public const float FrameTime = 1f / 60f;
+		private const float FrameTime = 1f / 60f;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly List<Action> nextFrameActions = new List<Action>();
@@ -237,7 +237,7 @@ namespace UnityEngine
 	/// <summary>Orthographic camera; Camera.main is the one tagged MainCamera.</summary>
 	public class Camera : Component
 	{
-		public float orthographicSize = 5;
+		internal float orthographicSize = 5;
 
 		public static Camera main
 		{
