@@ -8,7 +8,7 @@ public class tk2dSprite : Component
 	/// <summary>The sprite's size in world units, set by the layout.</summary>
 	public Vector2 size;
 
-	public Bounds GetBounds() => new Bounds(new Vector3(0, 0), new Vector3(size.x, size.y));
+	public Bounds GetBounds() => new Bounds(new Vector3(size.x, size.y));
 
 	public Bounds GetUntrimmedBounds() => GetBounds();
 }
@@ -29,7 +29,7 @@ public class tk2dTextMesh : Component
 	public int maxChars = 16;
 	public Color color = new Color(1, 1, 1, 1);
 
-	public Bounds GetEstimatedMeshBoundsForString(string str) => new Bounds(new Vector3(0, 0), new Vector3(str.Length * CharWidth, LineHeight));
+	public Bounds GetEstimatedMeshBoundsForString(string str) => new Bounds(new Vector3(str.Length * CharWidth, LineHeight));
 }
 
 public class tk2dCameraAnchor : Component

@@ -27,8 +27,6 @@ public class Step
 	public float Number(string field) => float.Parse(this[field]);
 
 	public bool Has(string flag) => Regex.IsMatch(status, "(?:^| )" + flag + "(?: |$)");
-
-	public bool Asked(string request) => requests.Contains(request);
 }
 
 /// <summary>Runs the README's start command, the host program, with a prefs file and commands.</summary>

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			Time.deltaTime = FrameTime;
+			Time.smoothDeltaTime = FrameTime;
 			Time.time += FrameTime;
 			Action[] actions = nextFrameActions.ToArray();
 			nextFrameActions.Clear();
@@ -194,8 +194,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; }
-		public static float smoothDeltaTime => deltaTime;
+		public static float smoothDeltaTime { get; internal set; }
 	}
 
 	public static class Input

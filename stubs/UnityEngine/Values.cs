@@ -33,14 +33,13 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	}
 
+	// a turn about z only, as the 2D game uses
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
 		public float z;
 		public float w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public Quaternion(float x, float y, float z, float w) { this.z = z; this.w = w; }
 	}
 
 	public struct Color
@@ -60,10 +59,9 @@ namespace UnityEngine
 
 	public struct Bounds
 	{
-		public Vector3 center;
 		public Vector3 size;
 
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		internal Bounds(Vector3 size) { this.size = size; }
 	}
 
 	public static class Mathf
@@ -73,7 +71,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Space, Escape }
 
-	public enum SystemLanguage { English, Turkish }
+	public enum SystemLanguage { English }
 
 	public enum CollisionDetectionMode2D { None, Continuous }
 
