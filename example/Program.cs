@@ -12,10 +12,14 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
+	// what the last button's call returned, printed below the status line
+	private static string returned;
+
 	public static void Main(string[] args)
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.UseFile(args.Length > 0 ? args[0] : "playerprefs.json");
+		GooglePlayGames.PlayGamesPlatform.savedGameFile = args.Length > 1 ? args[1] : null;
 		Engine.sceneBuilder = Scenes.Build;
 		Engine.LoadFirstScene(Scenes.Menu);
 		Engine.Frame();
@@ -77,7 +81,7 @@ public static class Program
 		}
 	}
 
-	// calls the named public method on the scene's controller, as a button would
+	// calls the named public method on the scene's controller, as a button would, and keeps what it returned
 	private static void Click(string name)
 	{
 		MethodInfo method = Scenes.controller?.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
@@ -85,7 +89,8 @@ public static class Program
 		{
 			throw new ArgumentException("no button " + name + " in this scene");
 		}
-		method.Invoke(Scenes.controller, null);
+		object result = method.Invoke(Scenes.controller, null);
+		returned = method.ReturnType == typeof(void) ? null : "  = " + result;
 	}
 
 	// frames at 60 a second, in real time
@@ -106,6 +111,11 @@ public static class Program
 	private static void Report()
 	{
 		Console.WriteLine(Status());
+		if (returned != null)
+		{
+			Console.WriteLine(returned);
+			returned = null;
+		}
 		foreach (string request in Engine.requests)
 		{
 			Console.WriteLine("  > " + request);

@@ -7,8 +7,8 @@ public static class Scenes
 {
 	public const string Menu = "Menu";
 
-	// the menu's or result screen's controller, whose methods the buttons call
-	public static MonoBehaviour controller;
+	// the menu's or result screen's controller, or the shop's store, whose methods the buttons call
+	public static object controller;
 	// what the status line reads in the current scene
 	public static GameObject popupText;
 	public static GameObject levelInput;
@@ -48,14 +48,19 @@ public static class Scenes
 			case "Whell2DLose":
 				BuildResult();
 				break;
+			case "Whell2DBlueShop":
+				controller = IAPUtils.Instance;
+				new GameObject("shopBackKey").AddComponent<ShopBackKey>();
+				break;
 		}
 	}
 
 	private static void BuildMenu()
 	{
+		// analytics starts before the menu sends the stored counts
+		new GameObject("UnityAnalytics").AddComponent<UnityAnalyticsIntegration>();
 		UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
 		controller = ui;
-		new GameObject("UnityAnalytics").AddComponent<UnityAnalyticsIntegration>();
 		BuildCommon(out ui.bonusCoinImage, out ui.bonusWheelImage, out ui.bonusCoinTextObj, out ui.popupBackgroundObj, out ui.popupTextObj,
 			out ui.soundOnObject, out ui.soundOffObject, out ui.currentLevelTextLabelObj, out ui.currentLevelTextValueObj, out ui.currentLevelTextParentObj);
 		ui.chooseLevelGrandPanel = choosePanel = new GameObject("chooseLevelPanel");
@@ -145,6 +150,18 @@ public static class Scenes
 		gameManager.throwBallSound.GetComponent<AudioSource>().mute = true;
 		gameManager.gameOverSound = Sound("gameLoseSound");
 		gameManager.gameWinSound = Sound("gameWinSound");
+	}
+
+	// the shop screen's back key: the phone's back button returns to the menu
+	private class ShopBackKey : MonoBehaviour
+	{
+		private void Update()
+		{
+			if (Input.GetKeyDown(KeyCode.Escape))
+			{
+				Application.LoadLevel(Menu);
+			}
+		}
 	}
 
 	private static GameObject Child(string name, GameObject parent)

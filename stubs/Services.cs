@@ -1,8 +1,9 @@
 // Plain stand-ins for the outside services: Google Play Games (sign-in, one cloud save kept in
-// memory, leaderboard), Google Mobile Ads (banner), Unity Ads (videos) and Unity Analytics. Each
-// records what it was asked to do in Engine.requests, where the host reads it.
+// memory or in a file the host names, leaderboard), Google Mobile Ads (banner), Unity Ads (videos)
+// and Unity Analytics. Each records what it was asked to do in Engine.requests, where the host reads it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -13,9 +14,24 @@ namespace GooglePlayGames
 		private string savedGameName;
 		private byte[] savedGameData;
 
+		/// <summary>The file that keeps the one cloud save as its name and data lines; null keeps it in memory.</summary>
+		public static string savedGameFile;
+
 		public static PlayGamesPlatform Instance { get; private set; }
 
-		public static void Activate() => Instance ??= new PlayGamesPlatform();
+		public static void Activate()
+		{
+			if (Instance == null)
+			{
+				Instance = new PlayGamesPlatform();
+				if (savedGameFile != null && File.Exists(savedGameFile))
+				{
+					string[] lines = File.ReadAllLines(savedGameFile);
+					Instance.savedGameName = lines[0];
+					Instance.savedGameData = Convert.FromBase64String(lines[1]);
+				}
+			}
+		}
 
 		// the sign-in always succeeds
 		public void Authenticate(Action<bool> callback) => callback(true);
@@ -26,6 +42,10 @@ namespace GooglePlayGames
 		{
 			savedGameName = name;
 			savedGameData = data;
+			if (savedGameFile != null)
+			{
+				File.WriteAllLines(savedGameFile, new[] { name, Convert.ToBase64String(data) });
+			}
 			Engine.Record("cloud save written");
 		}
 

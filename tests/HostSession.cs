@@ -12,6 +12,8 @@ using Xunit;
 public class Step
 {
 	public string status;
+	// what a button's call returned, when it returns a value
+	public string returned;
 	public List<string> requests = new List<string>();
 
 	// a status field's value, without quotes; null when the field is absent
@@ -57,11 +59,17 @@ public static class HostSession
 	}
 
 	// step 0 is the start, step i what command i printed
-	public static List<Step> Run(string prefsFile, params string[] commands)
+	public static List<Step> Run(string prefsFile, params string[] commands) => Run(new[] { prefsFile }, commands);
+
+	// the start command's arguments: the prefs file, then optionally the cloud save's file
+	public static List<Step> Run(string[] arguments, params string[] commands)
 	{
 		ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-		start.ArgumentList.Add(prefsFile);
+		foreach (string argument in arguments)
+		{
+			start.ArgumentList.Add(argument);
+		}
 		using Process host = Process.Start(start);
 		foreach (string command in commands)
 		{
@@ -75,6 +83,10 @@ public static class HostSession
 			if (line.StartsWith("  > "))
 			{
 				steps[steps.Count - 1].requests.Add(line.Substring(4));
+			}
+			else if (line.StartsWith("  = "))
+			{
+				steps[steps.Count - 1].returned = line.Substring(4);
 			}
 			else
 			{

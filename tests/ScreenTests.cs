@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
-/// <summary>The menu and the result screens, from the start command.</summary>
+/// <summary>The menu, the result screens and the shop, from the start command.</summary>
 public class ScreenTests
 {
 	[Fact]
@@ -126,5 +128,35 @@ public class ScreenTests
 		Assert.Equal("0", steps[7]["offset"]);
 		Assert.Equal("You have reached the last level!", steps[7]["popup"]);
 		Assert.Equal(0, HostSession.PrefsInt(prefs, "failCount"));
+	}
+
+	[Fact]
+	public void TheShopsButtonsCallTheStoreAndTheBackKeyReturnsToTheMenu()
+	{
+		string prefs = HostSession.Prefs("coinCount:40", (GlobalConstants.WIN_ANALYTIC_PREF, "3:1"));
+		List<Step> steps = HostSession.Run(prefs, "click OnShopClick", "click buy5WheelSlowBonus", "click get10CoinPrice",
+			"click give5Coin", "click give5Coin", "key Escape");
+
+		Assert.Equal(("True", "20", "5"), (steps[2].returned, steps[2]["coins"], steps[2]["slows"]));
+		Assert.Equal("0.99 USD", steps[3].returned);
+		Assert.Equal(("True", "25"), (steps[4].returned, steps[4]["coins"]));
+		Assert.Equal("False", steps[5].returned);
+		Assert.Equal(("Menu", "wheelslow 5 x"), (steps[6]["scene"], steps[6]["board"]));
+		// the stored counts are sent by the first menu only
+		Assert.Contains("analytics sent levelResult level=3 win=1 lose=0", steps[0].requests);
+		Assert.DoesNotContain(steps[6].requests, request => request.StartsWith("analytics sent"));
+		Step restarted = HostSession.Run(prefs)[0];
+		Assert.Equal(("25", "5"), (restarted["coins"], restarted["slows"]));
+	}
+
+	[Fact]
+	public void ANewPhoneLoadsTheProgressFromTheCloudSave()
+	{
+		string cloud = Path.Combine(Path.GetTempPath(), "wheel-" + Guid.NewGuid() + ".cloud");
+		List<Step> first = HostSession.Run(new[] { HostSession.Prefs(), cloud }, "click OnPlayClick", "key Space");
+		Step restored = HostSession.Run(new[] { HostSession.Prefs(), cloud })[0];
+
+		Assert.Contains("cloud save written", first[2].requests);
+		Assert.Equal(("Menu", "2", "2"), (restored["scene"], restored["level"], restored["max"]));
 	}
 }
