@@ -342,7 +342,7 @@ public class GameManager : MonoBehaviour
             // The last index takes the top slot and each earlier index sits one spacing lower.
             // With 3 balls, index 0 moves to top.y - 2*spacing.
             float newy = topBallInitialPos.y - (throwableBalls.Count - i - 1) * distanceBetweenBalls;
-            ball.transform.DOMove(new Vector2(0, newy), GlobalConstants.BALL_MOVE_UP_TIME_INTERVAL_AS_SEC);
+            ball.transform.DOMove(new Vector2(topBallInitialPos.x, newy), GlobalConstants.BALL_MOVE_UP_TIME_INTERVAL_AS_SEC);
         }
 
         // The cooldown is restarted so it runs from this move.
