@@ -4,7 +4,7 @@ using System;
 
 public class AdUtils : MonoBehaviour
 {
-    private static long lastSavedTimeInPrefs = 0;
+    private static long lastAdDisplayTimeInMs = 0;
 
     public static WinLoseManager winLoseManager = null;
 
@@ -21,10 +21,10 @@ public class AdUtils : MonoBehaviour
     public static bool showAds()
     {
 		// calculating time, 10000L since dotnet is time in ticks
-		long currentTimeInPrefs = DateTime.Now.Ticks/10000L;
+		long currentTimeInMs = DateTime.Now.Ticks/10000L;
         // Ticks are 100 ns, so dividing by 10000 gives milliseconds; 180000 ms keeps interstitials
         // at least 3 minutes apart.
-        if (lastSavedTimeInPrefs + 180000L <= currentTimeInPrefs)
+        if (lastAdDisplayTimeInMs + 180000L <= currentTimeInMs)
         {
             if(!Advertisement.isInitialized)
             {
@@ -34,7 +34,7 @@ public class AdUtils : MonoBehaviour
             {
                     Advertisement.Show();
 
-                    lastSavedTimeInPrefs = currentTimeInPrefs;
+                    lastAdDisplayTimeInMs = currentTimeInMs;
                     return true;
             }
         }
@@ -48,11 +48,10 @@ public class AdUtils : MonoBehaviour
 		// manager for the bonus popup.
 		winLoseManager = tmpwinloseManager;
         // calculating time, 10000L since dotnet is time in ticks
-        DateTime sysTicks = DateTime.Now;
-        long currentTimeInPrefs = sysTicks.Ticks / 10000L;
+        long currentTimeInMs = DateTime.Now.Ticks / 10000L;
         // 60000 ms is a one-minute gap, but a ready rewarded zone passes this check regardless of
         // time.
-        if (lastSavedTimeInPrefs + 60000L <= currentTimeInPrefs || Advertisement.IsReady("rewardedVideoZone"))
+        if (lastAdDisplayTimeInMs + 60000L <= currentTimeInMs || Advertisement.IsReady("rewardedVideoZone"))
         {
             if (!Advertisement.isInitialized)
             {
@@ -85,7 +84,7 @@ public class AdUtils : MonoBehaviour
                 });
                 // Shares the timestamp with showAds, so a rewarded video also restarts the
                 // interstitial cooldown.
-                lastSavedTimeInPrefs = currentTimeInPrefs;
+                lastAdDisplayTimeInMs = currentTimeInMs;
                 return true;
             }
         }

@@ -223,8 +223,8 @@ public class GameManager : MonoBehaviour
             MyAnalytics.insertWin(PlayGamesUtil.Instance.gameSaveEntity.currentLevel);
 
             List<bool> passInfo = Utils.operateLevelPassed();
-            bool levelNotYetPassed = passInfo[0];
-            bool shouldDisplayShop = passInfo[1];
+            bool processedToEnd = passInfo[0];
+            bool deserveCoin = passInfo[1];
             if (Utils.getDeserveCoinPopupDisplayed())
             {
                 if (PlayGamesUtil.Instance.gameSaveEntity.currentLevel % GlobalConstants.DISPLAY_FAIL_POPUP_COUNT_INTERVAL != 0 && PlayGamesUtil.Instance.gameSaveEntity.currentLevel % GlobalConstants.DISPLAY_FAIL_POPUP_COUNT_INTERVAL != 0)
@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
                  
             }
 
-            Utils.loadWinLoseLevel(true, levelNotYetPassed, shouldDisplayShop);
+            Utils.loadWinLoseLevel(true, processedToEnd, deserveCoin);
         }
 
     }

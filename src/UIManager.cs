@@ -212,18 +212,18 @@ public class UIManager : MonoBehaviour {
 		if (requireUIReplace) {
 			tk2dTextMesh currentLevelTextLabelObjTextMesh = this.currentLevelTextLabelObj.GetComponent<tk2dTextMesh>();
 			tk2dTextMesh currentLevelTextValueObjTextMesh = this.currentLevelTextValueObj.GetComponent<tk2dTextMesh>();
-			tk2dCameraAnchor currentLevelTextParentObjTextMesh = this.currentLevelTextParentObj.GetComponent<tk2dCameraAnchor>();
+			tk2dCameraAnchor currentLevelTextParentObjTk2dCameraAnchor = this.currentLevelTextParentObj.GetComponent<tk2dCameraAnchor>();
 			currentLevelTextLabelObjTextMesh.text = Utils.getTranslation ("LEVEL");
 			currentLevelTextValueObjTextMesh.text = PlayGamesUtil.Instance.gameSaveEntity.currentLevel+"";
 			// Shorter numbers are shifted right so the value stays visually aligned: one digit
 			// moves 100 pixels, two digits 50, three or more 0.
-			int ctr = 0;
+			int textOffset = 0;
 			if (currentLevelTextValueObjTextMesh.text.Length <= 1) {
-				ctr = 100;
+				textOffset = 100;
 			} else if (currentLevelTextValueObjTextMesh.text.Length <= 2) {
-				ctr = 50;
+				textOffset = 50;
 			}
-			currentLevelTextParentObjTextMesh.AnchorOffsetPixels  = new Vector2(ctr, currentLevelTextParentObjTextMesh.AnchorOffsetPixels.y);
+			currentLevelTextParentObjTk2dCameraAnchor.AnchorOffsetPixels  = new Vector2(textOffset, currentLevelTextParentObjTk2dCameraAnchor.AnchorOffsetPixels.y);
 			requireUIReplace = false;
 		}
 	}

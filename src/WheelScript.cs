@@ -16,7 +16,7 @@ public class WheelScript : MonoBehaviour {
 	private float nextLevelLoadTime = 0;
 
 	private int currentMovementIndex = -1;
-	private float currentMovementStartTimeInMs = 0;
+	private float currentMovementStartTimeInSec = 0;
 	private Vector2 currentMovementStartPosition;
 	private Vector2 currentMovementEndPosition;
 
@@ -38,13 +38,13 @@ public class WheelScript : MonoBehaviour {
 
 	InLevelWhell currentInLevelWheel;
 
-	private bool rotatingOnTab = false;
+	private bool rotatingOnTap = false;
 	private bool wheelMoving = false;
 
 	//Animation
 	public GameObject wheelElectiricityFX;
 
-	private float vortexAnimateStartInMs = 0;
+	private float vortexAnimateStartInSec = 0;
 	private Vector2 vortexStartSize;
 	private bool levelWinInitiated = false;
 
@@ -103,12 +103,10 @@ public class WheelScript : MonoBehaviour {
 		}
 
 		tk2dSprite wheelFreezeObjectSprite = wheelFreezeBonusGroupObject.GetComponent<tk2dSprite> ();
-		// sizeY holds the sprite's width (bounds x), which sets the inset from the right screen
-		// edge.
-		float sizeY = wheelFreezeObjectSprite.GetUntrimmedBounds().size.x;
+		float sizeX = wheelFreezeObjectSprite.GetUntrimmedBounds().size.x;
 
 		// Pins the bonus to the right screen edge, 0.75 of that width inside it.
-		Vector2 worldPoint = new Vector2(Camera.main.ScreenToWorldPoint((Vector2)new Vector2(Screen.width, 0)).x - sizeY * 0.75f, bonusObject.transform.position.y);
+		Vector2 worldPoint = new Vector2(Camera.main.ScreenToWorldPoint((Vector2)new Vector2(Screen.width, 0)).x - sizeX * 0.75f, bonusObject.transform.position.y);
 		bonusObject.transform.position = worldPoint;
 
 		whellFreezeBonusCountTextObject.GetComponent<tk2dTextMesh> ().text = bonusCount.ToString ();
@@ -191,8 +189,8 @@ public class WheelScript : MonoBehaviour {
 					handleBonusObjectsInitialStatus(wheelFreezeBonusObject, wheelFreezeCount);
 				}
 			}
-			else if(rotatingOnTab){
-				rotatingOnTab = false;
+			else if(rotatingOnTap){
+				rotatingOnTap = false;
 			}
 		}
 	}
@@ -201,7 +199,7 @@ public class WheelScript : MonoBehaviour {
 		if (GlobalConstants.LEVEL_WIN_PROGRESS && !levelWinInitiated) {
 			vortexStartSize = transform.localScale;
 			// The shrink starts 0.8 s after the win is detected and lasts 1 s.
-			vortexAnimateStartInMs = Time.time + 0.8f;
+			vortexAnimateStartInSec = Time.time + 0.8f;
 			levelWinInitiated = true;
 
 			// The pooled particle effect follows the wheel, at z = 1.
@@ -214,8 +212,8 @@ public class WheelScript : MonoBehaviour {
 		}
 
 		// A zero start scale would mean there is nothing to shrink.
-		if (levelWinInitiated && vortexStartSize.x > 0 && vortexStartSize.y > 0 && vortexAnimateStartInMs <= Time.time) {
-			float timeSinceStart = Time.time - vortexAnimateStartInMs;
+		if (levelWinInitiated && vortexStartSize.x > 0 && vortexStartSize.y > 0 && vortexAnimateStartInSec <= Time.time) {
+			float timeSinceStart = Time.time - vortexAnimateStartInSec;
 			float percentComplete = (timeSinceStart / 1f);
 			if (percentComplete > 1) {
 				percentComplete = 1;
@@ -247,7 +245,7 @@ public class WheelScript : MonoBehaviour {
 		float nowInSec = Time.time;
 
 		//ROTATION PART
-		if (currentRotationStartTimeInMs + currentInLevelWheel.inLevelRotation [currentRotationIndex<0?0:currentRotationIndex].totalRotateDurationInMs < nowInMs && !rotatingOnTab) {
+		if (currentRotationStartTimeInMs + currentInLevelWheel.inLevelRotation [currentRotationIndex<0?0:currentRotationIndex].totalRotateDurationInMs < nowInMs && !rotatingOnTap) {
 			//next rotation
 			currentRotationIndex = ++currentRotationIndex % currentInLevelWheel.inLevelRotation.Count;
 			// Starting from -1 with start time 0, the first frame moves to segment 0; the index
@@ -257,9 +255,9 @@ public class WheelScript : MonoBehaviour {
 			speedChangeReq = true;
 
 			// A TAP segment keeps the current segment past its duration until a tap clears
-			// rotatingOnTab.
+			// rotatingOnTap.
 			if(currentInLevelWheel.inLevelRotation[currentRotationIndex<0?0:currentRotationIndex].stopOnEvent.Equals (StopEvent.TAP)){
-				rotatingOnTab = true;
+				rotatingOnTap = true;
 			}
 		}
 
@@ -288,8 +286,7 @@ public class WheelScript : MonoBehaviour {
 			// relative, so legs chain from wherever the wheel is.
 			if (currentInLevelWheel.inLevelMovement [currentMovementIndex<0?0:currentMovementIndex] != null && !wheelMoving) {
 				currentMovementIndex = ++currentMovementIndex % currentInLevelWheel.inLevelMovement.Count;
-				// Despite the name, this holds Time.time seconds.
-				currentMovementStartTimeInMs = nowInSec;
+				currentMovementStartTimeInSec = nowInSec;
 
 				currentMovementStartPosition = transform.position;
 				currentMovementEndPosition = new Vector2 (transform.position.x + currentInLevelWheel.inLevelMovement [currentMovementIndex<0?0:currentMovementIndex].relativeTargetX,
@@ -300,7 +297,7 @@ public class WheelScript : MonoBehaviour {
 
 		if (currentInLevelWheel.inLevelMovement != null && currentInLevelWheel.inLevelMovement.Count > 0 
 		    && currentInLevelWheel.inLevelMovement [currentMovementIndex] != null) {
-			float timeSinceStart = nowInSec - currentMovementStartTimeInMs;
+			float timeSinceStart = nowInSec - currentMovementStartTimeInSec;
 			float percentComplete = timeSinceStart / currentInLevelWheel.inLevelMovement [currentMovementIndex].totalDurationInSec;
 			
 			// Vector2.Lerp clamps to [0,1], so the wheel stops at the target while percentComplete

@@ -101,7 +101,7 @@ public class WinLoseManager : MonoBehaviour {
 		if (requireUIUpdate) {
 			tk2dTextMesh currentLevelTextLabelObjTextMesh = currentLevelTextLabelObj.GetComponent<tk2dTextMesh>();
 			tk2dTextMesh currentLevelTextValueObjTextMesh = currentLevelTextValueObj.GetComponent<tk2dTextMesh>();
-			tk2dCameraAnchor currentLevelTextParentObjTk2dCameraArchor = currentLevelTextParentObj.GetComponent<tk2dCameraAnchor>();
+			tk2dCameraAnchor currentLevelTextParentObjTk2dCameraAnchor = currentLevelTextParentObj.GetComponent<tk2dCameraAnchor>();
 
 			currentLevelTextLabelObjTextMesh.text = Utils.getTranslation("LEVEL");
 			currentLevelTextValueObjTextMesh.text = PlayGamesUtil.Instance.gameSaveEntity.currentLevel.ToString();
@@ -114,7 +114,7 @@ public class WinLoseManager : MonoBehaviour {
 				textOffset = 50;
 			}
 
-			currentLevelTextParentObjTk2dCameraArchor.AnchorOffsetPixels = new Vector2(textOffset, currentLevelTextParentObjTk2dCameraArchor.AnchorOffsetPixels.y);
+			currentLevelTextParentObjTk2dCameraAnchor.AnchorOffsetPixels = new Vector2(textOffset, currentLevelTextParentObjTk2dCameraAnchor.AnchorOffsetPixels.y);
 
 			if (rewardedAdsContainerObject != null && AdUtils.isAdsReady()) {
 				rewardedAdsContainerObject.SetActive(true);
