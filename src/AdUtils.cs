@@ -20,11 +20,9 @@ public class AdUtils : MonoBehaviour
 
     public static bool showAds()
     {
-		// calculating time, 10000L since dotnet is time in ticks
-		long currentTimeInMs = DateTime.Now.Ticks/10000L;
-        // Ticks are 100 ns, so dividing by 10000 gives milliseconds; 180000 ms keeps interstitials
-        // at least 3 minutes apart.
-        if (lastAdDisplayTimeInMs + 180000L <= currentTimeInMs)
+		long currentTimeInMs = DateTime.Now.Ticks/TimeSpan.TicksPerMillisecond;
+        // Interstitials stay at least 3 minutes apart.
+        if (lastAdDisplayTimeInMs + GlobalConstants.INS_AD_DISPLAY_FREE_COIN_BONUS_INTERVAL_IN_MS <= currentTimeInMs)
         {
             if(!Advertisement.isInitialized)
             {
@@ -47,11 +45,10 @@ public class AdUtils : MonoBehaviour
 		// Kept static so the result callback, which runs after this method returns, can reach the
 		// manager for the bonus popup.
 		winLoseManager = tmpwinloseManager;
-        // calculating time, 10000L since dotnet is time in ticks
-        long currentTimeInMs = DateTime.Now.Ticks / 10000L;
-        // 60000 ms is a one-minute gap, but a ready rewarded zone passes this check regardless of
-        // time.
-        if (lastAdDisplayTimeInMs + 60000L <= currentTimeInMs || Advertisement.IsReady("rewardedVideoZone"))
+        long currentTimeInMs = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
+        // Rewarded videos keep a one-minute gap, but a ready rewarded zone passes this check
+        // regardless of time.
+        if (lastAdDisplayTimeInMs + GlobalConstants.INS_AD_DISPLAY_FREE_COIN_BONUS_INTERVAL_REWARDED_IN_MS <= currentTimeInMs || Advertisement.IsReady("rewardedVideoZone"))
         {
             if (!Advertisement.isInitialized)
             {

@@ -65,7 +65,7 @@ public class BallScript : MonoBehaviour
 
             // Zero velocity plus stronger gravity makes the ball drop away.
             rigidBody.velocity = Vector2.zero;
-            rigidBody.gravityScale = 3f;
+            rigidBody.gravityScale = GlobalConstants.GRAVITY_SCALE;
 
             GlobalConstants.GAME_OVER = true;
 		}

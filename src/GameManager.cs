@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour
                 if (throwedBall != null)
                 {
                     Rigidbody2D rg = throwedBall.GetComponent<Rigidbody2D>();
-                    rg.gravityScale = 3f;
+                    rg.gravityScale = GlobalConstants.GRAVITY_SCALE;
                     // The falling ball ignores the wheel and is unparented, so it drops freely
                     // instead of resting on the wheel or turning with it.
                     Physics2D.IgnoreCollision(whellObject.GetComponent<Collider2D>(), throwedBall.GetComponent<Collider2D>(), true);
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
             // after GAME_OVER_DROP_BALL_DURATION_IN_SEC (0.7 s).
             if (throwedBall!=null && !throwedBall.GetComponent<tk2dSprite>().renderer.isVisible || (Time.time - gameOverDropBallCountTimeStartTime>= GlobalConstants.GAME_OVER_DROP_BALL_DURATION_IN_SEC))
             {
-                if (simulatedFailCount != 10)
+                if (simulatedFailCount != GlobalConstants.DISPLAY_FAIL_POPUP_COUNT_INTERVAL)
                 {
                     Utils.loadWinLoseLevel(false, false, false);
                 }

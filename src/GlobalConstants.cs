@@ -17,7 +17,7 @@ public class GlobalConstants
     public const float INVALID_LEVEL_TOOPTIP_FADE_DURATION_ON_WIN_LOSESCREEN_IN_SEC = 1.0f;
     public const float WHEEL_SLOW_BONUS_DURATION_IN_SEC = 20f;
     public const float WHEEL_SLOW_BONUS_SLOW_AMOUNT = 2;
-    public const float BONUS_FADE_OUT_DURATION_IN_MS = 1.0f;
+    public const float BONUS_FADE_OUT_DURATION_IN_SEC = 1.0f;
     public const float BONUS_COIN_IMAGES_DISPLAY_INTERVAL_IN_SEC = 2.0f;
     public const float BONUS_COIN_IMAGES_FADE_INTERVAL_IN_SEC = 1.0f;
 

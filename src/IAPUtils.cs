@@ -81,9 +81,9 @@ public class IAPUtils
 		// not Unix time; lastFree5CoinTimeInMs must be stored on the same scale or the 24-hour
 		// check misfires.
 		long currentTimeInMs = System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond;
-		// Claimable only once more than 24 * 3600 * 1000 = 86,400,000 ms have passed since the
+		// Claimable only once more than 24 hours have passed since the
 		// last claim; a stored value of zero makes the first claim always succeed.
-		if (currentTimeInMs > PlayGamesUtil.Instance.gameSaveEntity.lastFree5CoinTimeInMs + 24 * 3600 * 1000) {
+		if (currentTimeInMs > PlayGamesUtil.Instance.gameSaveEntity.lastFree5CoinTimeInMs + GlobalConstants.FREE_COIN_BONUS_INTERVAL_IN_MS) {
 			// The claim time is written before the coins are given; it reaches the cloud save only
 			// when the coin balance change triggers saveAssetStatusToPlayGames.
 			PlayGamesUtil.Instance.gameSaveEntity.lastFree5CoinTimeInMs = currentTimeInMs;

@@ -138,11 +138,11 @@ public  class Utils  {
 		if (forUI) {
 			// UI popups have a minimum width of 1200; a text height under 125 gives a fixed 250,
 			// otherwise the background is twice the text height.
-			float x = size.size.x < 1200 ? 1200 : size.size.x;
-			float y = size.size.y < 125 ? 250 : size.size.y * 2;
+			float x = size.size.x < GlobalConstants.POPUP_BG_MIN_WIDTH_UI ? GlobalConstants.POPUP_BG_MIN_WIDTH_UI : size.size.x;
+			float y = size.size.y < 125 ? GlobalConstants.POPUP_BG_MIN_HEIGH_UI : size.size.y * 2;
 			popupBackgroundObjSprite.dimensions = new Vector2 (x, y);
 		} else {
-			popupBackgroundObjSprite.dimensions = new Vector2 (size.size.x * 100, size.size.y * 100);
+			popupBackgroundObjSprite.dimensions = new Vector2 (size.size.x * GlobalConstants.PIXEL_PER_UNIT, size.size.y * GlobalConstants.PIXEL_PER_UNIT);
 		}
 		popupBackgroundObj.GetComponent<tk2dSlicedSprite> ().DOFade (255, 0);
 		popupTextObj.GetComponent<tk2dTextMesh> ().DOFade (255, 0);
@@ -167,7 +167,7 @@ public  class Utils  {
 		}
 		// Alternates coin and wheel-slow balances; each shows for 3 seconds before switching.
 		if (bonusImageReplaceTime <= Time.time) {
-			bonusImageReplaceTime = Time.time + 2f + 1f;
+			bonusImageReplaceTime = Time.time + GlobalConstants.BONUS_COIN_IMAGES_DISPLAY_INTERVAL_IN_SEC + GlobalConstants.BONUS_COIN_IMAGES_FADE_INTERVAL_IN_SEC;
 			tk2dTextMesh bonusCoinTextObjMesh = bonusCoinTextObj.GetComponent<tk2dTextMesh> ();
 			bonusCoinTextObjMesh.color = new Color (bonusCoinTextObjMesh.color.r, bonusCoinTextObjMesh.color.g,
 				                            bonusCoinTextObjMesh.color.b, 1f);
@@ -279,9 +279,9 @@ public  class Utils  {
 	public static string convertMilisecondsToHour (long milisecond) {
 		string timeHour = string.Empty;
 		// The remainder is computed in long so the subtraction does not overflow for large inputs.
-		int hours =(int) (milisecond / 3600000);
-		milisecond -= hours * 3600000L;
-		int minutes = (int) (milisecond / (60000)); 
+		int hours =(int) (milisecond / GlobalConstants.HOUR_IN_MS);
+		milisecond -= hours * GlobalConstants.HOUR_IN_MS;
+		int minutes = (int) (milisecond / GlobalConstants.MIN_IN_MS); 
 		timeHour += (hours < 10 ? "0" + hours : "" + hours) + ":";
 		timeHour += (minutes < 10 ? "0" + minutes : "" + minutes);
 		return timeHour;
@@ -307,10 +307,10 @@ public  class Utils  {
 
 	public static bool isSoundEnabled() {
 		// Sound defaults to on when the preference has never been saved.
-		return PlayerPrefs.GetInt ("SOUND_ON_OFF_STATUS", 1) == 1;
+		return PlayerPrefs.GetInt (GlobalConstants.SOUND_ON_OFF_STATUS, 1) == 1;
 	}
 	public static void setSoundOnOffStatus(bool status) {
-		PlayerPrefs.SetInt ("SOUND_ON_OFF_STATUS", (status ? 1 : 0));
+		PlayerPrefs.SetInt (GlobalConstants.SOUND_ON_OFF_STATUS, (status ? 1 : 0));
 		PlayerPrefs.Save ();
 	}
 
@@ -322,7 +322,7 @@ public  class Utils  {
 		rb.angularDrag = 0f;
 		rb.angularVelocity = 0f;
 		rb.drag = 0f;
-		rb.mass = 0.5f;
+		rb.mass = GlobalConstants.BALL_DEFAULT_MASS;
 		rb.gravityScale = 0f;
 		rb.isKinematic = false;
 		Transform ballFXTransform = transform.Find("ballFX");

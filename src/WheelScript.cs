@@ -106,7 +106,7 @@ public class WheelScript : MonoBehaviour {
 		float sizeX = wheelFreezeObjectSprite.GetUntrimmedBounds().size.x;
 
 		// Pins the bonus to the right screen edge, 0.75 of that width inside it.
-		Vector2 worldPoint = new Vector2(Camera.main.ScreenToWorldPoint((Vector2)new Vector2(Screen.width, 0)).x - sizeX * 0.75f, bonusObject.transform.position.y);
+		Vector2 worldPoint = new Vector2(Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x - sizeX * 0.75f, bonusObject.transform.position.y);
 		bonusObject.transform.position = worldPoint;
 
 		whellFreezeBonusCountTextObject.GetComponent<tk2dTextMesh> ().text = bonusCount.ToString ();
@@ -128,8 +128,7 @@ public class WheelScript : MonoBehaviour {
 			whellFreezeBonusCountObject.SetActive(false);
 			wheelFreezeBonusCircleObject.SetActive(true);
 
-			// The 20 must match the slow-down length set in handleOnTouch.
-			handleBonusColorAndSize(wheelFreezeRemainingTimeInSec/20f);
+			handleBonusColorAndSize(wheelFreezeRemainingTimeInSec/GlobalConstants.WHEEL_SLOW_BONUS_DURATION_IN_SEC);
 
 			// Whole seconds from 3 up, then one decimal: 7.9 shows "7", 2.46 shows "2.5".
 			if(wheelFreezeRemainingTimeInSec >= 3){
@@ -147,7 +146,7 @@ public class WheelScript : MonoBehaviour {
 			//0 is deafult for wheelFreezeBonusFadeStartTime
 			if(wheelFreezeBonusFadeStartTime > 0 && wheelFreezeBonusFadeStartTime <= Time.time && wheelFreezeBonusObject.activeSelf){
 				float timeSinceStart = Time.time - wheelFreezeBonusFadeStartTime;
-				float percentComplete = (timeSinceStart / 1f);
+				float percentComplete = (timeSinceStart / GlobalConstants.BONUS_FADE_OUT_DURATION_IN_SEC);
 				if(percentComplete > 1) {
 					percentComplete = 1;
 
@@ -171,7 +170,7 @@ public class WheelScript : MonoBehaviour {
 			if(wheelSlowEndTime - Time.time <= 0 
 			   && Utils.isClickingOnBonus(wheelFreezeBonusObject, wheelFreezeBonusGroupObject) && Utils.getWheelFreezeBonusCount() > 0 
 			   && wheelFreezeBonusObject.activeSelf){
-				wheelSlowEndTime = Time.time + 20f;
+				wheelSlowEndTime = Time.time + GlobalConstants.WHEEL_SLOW_BONUS_DURATION_IN_SEC;
 				speedChangeReq = true;
 
 				// The remaining count is taken before the stored count is decremented, so 0 here
@@ -199,7 +198,7 @@ public class WheelScript : MonoBehaviour {
 		if (GlobalConstants.LEVEL_WIN_PROGRESS && !levelWinInitiated) {
 			vortexStartSize = transform.localScale;
 			// The shrink starts 0.8 s after the win is detected and lasts 1 s.
-			vortexAnimateStartInSec = Time.time + 0.8f;
+			vortexAnimateStartInSec = Time.time + GlobalConstants.WHEEL_VORTEX_DELAY_IN_SEC;
 			levelWinInitiated = true;
 
 			// The pooled particle effect follows the wheel, at z = 1.
@@ -214,7 +213,7 @@ public class WheelScript : MonoBehaviour {
 		// A zero start scale would mean there is nothing to shrink.
 		if (levelWinInitiated && vortexStartSize.x > 0 && vortexStartSize.y > 0 && vortexAnimateStartInSec <= Time.time) {
 			float timeSinceStart = Time.time - vortexAnimateStartInSec;
-			float percentComplete = (timeSinceStart / 1f);
+			float percentComplete = (timeSinceStart / GlobalConstants.WHEEL_VORTEX_DURATION_IN_SEC);
 			if (percentComplete > 1) {
 				percentComplete = 1;
 			}
@@ -239,8 +238,7 @@ public class WheelScript : MonoBehaviour {
 	private void handleWheelMovements(){
 		// Rotation segments use wall-clock milliseconds, so they do not follow Time.timeScale;
 		// movement below uses Time.time seconds.
-		DateTime now = DateTime.Now; 
-		long nowInMs = now.Ticks / TimeSpan.TicksPerMillisecond;
+		long nowInMs = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 		
 		float nowInSec = Time.time;
 
@@ -273,7 +271,7 @@ public class WheelScript : MonoBehaviour {
 			wheelCurrentDirection = currentInLevelWheel.inLevelRotation [currentRotationIndex].direction.Equals(RotationDirection.LEFT)?-1:1;
 			wheelCurrentSpeed = currentInLevelWheel.inLevelRotation [currentRotationIndex].stepRotation;
 			if(wheelSlowEndTime != 0 && wheelSlowEndTime >= Time.time){
-				wheelCurrentSpeed = wheelCurrentSpeed/2;
+				wheelCurrentSpeed = wheelCurrentSpeed/GlobalConstants.WHEEL_SLOW_BONUS_SLOW_AMOUNT;
 			}
 			speedChangeReq = false;
 		}

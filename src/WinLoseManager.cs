@@ -73,7 +73,7 @@ public class WinLoseManager : MonoBehaviour {
 		if (Utils.isLastLevelDeservedCoin()) {
 			IAPUtils.Instance.give3Coin ();
 			// Every tenth level (10, 20, …) also grants a wheel bonus.
-			if(PlayGamesUtil.Instance.gameSaveEntity.currentLevel%10==0){
+			if(PlayGamesUtil.Instance.gameSaveEntity.currentLevel%GlobalConstants.FREE_SLOW_BONUS_LEVEL_INTERVAL==0){
 				IAPUtils.Instance.give1WheelBonus();
 				Utils.CreateUIPopupLabel (Utils.getTranslation ("DESERVESLOWPOPUP"), popupBackgroundObj, popupTextObj, true);
 				createPopupStartTime = Time.time;
@@ -86,7 +86,7 @@ public class WinLoseManager : MonoBehaviour {
 			replaceUI();
 		} 
 		// Shown on exactly the tenth fail, then the counter restarts.
-		if (!Utils.isLastLevelWon () && Utils.getFailCount () == 10) {
+		if (!Utils.isLastLevelWon () && Utils.getFailCount () == GlobalConstants.DISPLAY_FAIL_POPUP_COUNT_INTERVAL) {
 			Utils.CreateUIPopupLabel (Utils.getTranslation ("USEBONUSONFAIL"), popupBackgroundObj, popupTextObj, true);
 			createPopupStartTime = Time.time;
 			Utils.setFailCount(0);
